@@ -489,11 +489,12 @@ public class stackScript : MonoBehaviour
                         if (boxObjects[0].transform.position.x > boxObjects[1].transform.position.x)
                         {
                             // Kept part is aligned to the lower box's edge on the side it
-                            // overhung, and the falling piece sits half a box further out.
+                            // overhung, and the falling piece sits half a box further out; on the
+                            // axis with no offset both keep the box's coordinate.
                             boxPost.x = (boxObjects[1].transform.position.x + (boxObjects[1].GetComponent<Renderer>().bounds.size.x - boxObjects[0].GetComponent<Renderer>().bounds.size.x) / 2.0f);
                             overObjectPost.x = (boxPost.x + boxObjects[1].GetComponent<Renderer>().bounds.size.x / 2.0f);
                         }
-                        else
+                        else if (boxObjects[0].transform.position.x < boxObjects[1].transform.position.x)
                         {
                             boxPost.x = (boxObjects[1].transform.position.x - (boxObjects[1].GetComponent<Renderer>().bounds.size.x - boxObjects[0].GetComponent<Renderer>().bounds.size.x) / 2.0f);
                             overObjectPost.x = (boxPost.x - boxObjects[1].GetComponent<Renderer>().bounds.size.x / 2.0f);
@@ -504,7 +505,7 @@ public class stackScript : MonoBehaviour
                             boxPost.y = (boxObjects[1].transform.position.y + (boxObjects[1].GetComponent<Renderer>().bounds.size.y - boxObjects[0].GetComponent<Renderer>().bounds.size.y) / 2.0f);
                             overObjectPost.y = (boxPost.y + boxObjects[1].GetComponent<Renderer>().bounds.size.y / 2.0f);
                         }
-                        else
+                        else if (boxObjects[0].transform.position.y < boxObjects[1].transform.position.y)
                         {
                             boxPost.y = (boxObjects[1].transform.position.y - (boxObjects[1].GetComponent<Renderer>().bounds.size.y - boxObjects[0].GetComponent<Renderer>().bounds.size.y) / 2.0f);
                             overObjectPost.y = (boxPost.y - boxObjects[1].GetComponent<Renderer>().bounds.size.y / 2.0f);
