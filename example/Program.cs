@@ -88,10 +88,10 @@ public static class Program
         }
     }
 
-    // All scene objects go; the new scene's first frame runs at once.
+    // All scene objects are destroyed; the new scene's first frame runs at once.
     public static void Load(string level)
     {
-        Engine.objects.Clear();
+        Array.ForEach(Engine.objects.ToArray(), UnityEngine.Object.Destroy);
         Console.WriteLine("scene " + level);
         if (level == "LaunchGame")
         {

@@ -30,6 +30,7 @@ public class menuScript : MonoBehaviour
     public Material[] stackMats;
     public Material[] planeMats;
 
+    BannerView bannerView;
 
     // Use this for initialization
     void Start()
@@ -116,12 +117,11 @@ public class menuScript : MonoBehaviour
             LeaderboardTimeSpan.AllTime,
             (LeaderboardScoreData data) =>
             {
-                if (data.Scores.Length > 0)
+                if (data.PlayerScore != null && data.PlayerScore.value > PlayerPrefs.GetInt("Best", 0))
                 {
-                    // The player-centred query puts the player's own entry first here, and this
-                    // overwrites the local best with it; Parse throws if the formatted value holds
-                    // separators.
-                    PlayerPrefs.SetInt("Best", int.Parse(data.Scores[0].formattedValue));
+                    // The player's own entry, which need not be first in the player-centred window,
+                    // replaces the local best only when it is higher.
+                    PlayerPrefs.SetInt("Best", (int)data.PlayerScore.value);
                 }
             });
     }
@@ -214,10 +214,14 @@ public class menuScript : MonoBehaviour
     {
         string adUnitId = "YOUR_AD_UNIT_ID";
 
-        // The banner is created at the top of the screen on every Start and nothing keeps a
-        // reference to it.
-        BannerView bannerView = new BannerView(adUnitId, AdSize.Banner, AdPosition.Top);
+        // The banner is created at the top of the screen on every Start and destroyed with the menu.
+        bannerView = new BannerView(adUnitId, AdSize.Banner, AdPosition.Top);
         AdRequest request = new AdRequest.Builder().Build();
         bannerView.LoadAd(request);
+    }
+
+    void OnDestroy()
+    {
+        bannerView.Destroy();
     }
 }

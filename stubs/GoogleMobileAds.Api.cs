@@ -1,5 +1,5 @@
 // Stand-in for Google Mobile Ads (namespace GoogleMobileAds.Api), not the ad service: a banner only
-// prints that it was loaded. The plug-in's own API files in src/GoogleMobileAds/Api share the namespace.
+// prints that it was loaded or destroyed. The plug-in's own API files in src/GoogleMobileAds/Api share the namespace.
 using System;
 
 namespace GoogleMobileAds.Api
@@ -48,6 +48,11 @@ namespace GoogleMobileAds.Api
         public void LoadAd(AdRequest request)
         {
             Console.WriteLine("banner " + size + " loaded at " + position);
+        }
+
+        public void Destroy()
+        {
+            Console.WriteLine("banner " + size + " destroyed");
         }
     }
 }

@@ -33,5 +33,7 @@ namespace GooglePlayGames.BasicApi
     public class LeaderboardScoreData
     {
         public IScore[] Scores { get; set; }
+
+        public IScore PlayerScore { get; set; }
     }
 }

@@ -13,6 +13,6 @@ namespace UnityEngine.SocialPlatforms
 
     public interface IScore
     {
-        string formattedValue { get; }
+        long value { get; }
     }
 }

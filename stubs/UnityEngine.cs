@@ -71,7 +71,8 @@ namespace UnityEngine
             return copy;
         }
 
-        // Removes the object and its children from the scene, and the object from its parent's children.
+        // Removes the object and its children from the scene, and the object from its parent's children;
+        // the started scripts of each removed object get OnDestroy.
         public static void Destroy(Object obj)
         {
             GameObject gameObject = (GameObject)obj;
@@ -81,7 +82,13 @@ namespace UnityEngine
 
         static void Remove(GameObject gameObject)
         {
-            Engine.objects.Remove(gameObject);
+            if (Engine.objects.Remove(gameObject))
+            {
+                foreach (MonoBehaviour behaviour in gameObject.components.OfType<MonoBehaviour>().Where(b => b.started))
+                {
+                    behaviour.Call("OnDestroy", null);
+                }
+            }
             foreach (Transform child in gameObject.transform.children)
             {
                 Remove(child.gameObject);

@@ -16,13 +16,14 @@ public class MenuTests : Play
     }
 
     [Fact]
-    public void StartRestoresSettingsSignsInTakesLeaderboardBestAndLoadsBanner()
+    public void StartRestoresSettingsSignsInTakesThePlayersHigherLeaderboardBestAndLoadsBanner()
     {
         PlayerPrefs.SetInt("BackColor", 1);
         PlayerPrefs.SetInt("ForceColor", 2);
         PlayerPrefs.SetInt("FX", 1);
         PlayerPrefs.SetInt("Best", 3);
-        PlayGamesPlatform.leaderboards[GPGSIds.leaderboard_top_players] = 7;
+        PlayGamesPlatform.leaderboards[GPGSIds.leaderboard_top_players] = 1234;
+        PlayGamesPlatform.otherPlayers["rival"] = 5000;
 
         Program.Load("LaunchGame");
 
@@ -31,15 +32,17 @@ public class MenuTests : Play
         Assert.Equal("fxOff", FxSprite());
         Assert.Null(GameObject.Find("pnlSetting"));
         Assert.True(PlayGamesPlatform.Instance.IsAuthenticated());
-        Assert.Equal("Best 7", Text("pointText"));
+        Assert.Equal("Best 1234", Text("pointText"));
         Assert.Contains("banner 320x50 loaded at Top", output.ToString());
     }
 
     [Fact]
-    public void StartTakesLastMaterialPastTheArrayAndKeepsSavedBestWithoutLeaderboardEntry()
+    public void StartTakesLastMaterialPastTheArrayAndKeepsAHigherSavedBestOverTheLeaderboard()
     {
         PlayerPrefs.SetInt("BackColor", 9);
         PlayerPrefs.SetInt("Best", 4);
+        PlayGamesPlatform.leaderboards[GPGSIds.leaderboard_top_players] = 2;
+        PlayGamesPlatform.otherPlayers["rival"] = 9;
 
         Program.Load("LaunchGame");
 
@@ -67,6 +70,7 @@ public class MenuTests : Play
         Run("click playClick");
         Assert.NotNull(GameObject.Find("Game"));
         Assert.Null(GameObject.Find("Menu"));
+        Assert.Contains("banner 320x50 destroyed", output.ToString());
     }
 
     [Fact]

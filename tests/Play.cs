@@ -20,6 +20,7 @@ public abstract class Play
     {
         PlayerPrefs.DeleteAll();
         PlayGamesPlatform.leaderboards.Clear();
+        PlayGamesPlatform.otherPlayers.Clear();
         Engine.quit = false;
         Console.SetOut(output);
     }
