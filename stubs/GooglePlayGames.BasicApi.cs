@@ -32,8 +32,6 @@ namespace GooglePlayGames.BasicApi
 
     public class LeaderboardScoreData
     {
-        public IScore[] Scores { get; set; }
-
         public IScore PlayerScore { get; set; }
     }
 }

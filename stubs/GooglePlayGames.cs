@@ -1,10 +1,8 @@
 // Stand-in for Google Play Games (namespace GooglePlayGames), not the plug-in: the local player signs in
-// at once, and each leaderboard keeps the player's best score in memory for the life of the process,
-// beside other players' best scores.
+// at once, and each leaderboard keeps the player's best score in memory for the life of the process.
 // The plug-in's other namespaces that GPGSIds.cs names are declared empty at the end.
 using System;
 using System.Collections.Generic;
-using System.Linq;
 using GooglePlayGames.BasicApi;
 using UnityEngine;
 using UnityEngine.SocialPlatforms;
@@ -15,8 +13,6 @@ namespace GooglePlayGames
     {
         // The service's side: the local player's best score on each leaderboard id.
         public static readonly Dictionary<string, long> leaderboards = new Dictionary<string, long>();
-        // Other players' best scores by name, the same on every leaderboard.
-        public static readonly Dictionary<string, long> otherPlayers = new Dictionary<string, long>();
 
         public static bool DebugLogEnabled { get; set; }
         public static PlayGamesPlatform Instance { get; private set; }
@@ -47,14 +43,15 @@ namespace GooglePlayGames
             return authenticated;
         }
 
-        // The window of rowCount entries, highest first, around the player's entry, or the top ones when
-        // the player has none.
+        // The player's entry, none when nothing was posted.
         public void LoadScores(string leaderboardId, LeaderboardStart start, int rowCount, LeaderboardCollection collection, LeaderboardTimeSpan timeSpan, Action<LeaderboardScoreData> callback)
         {
-            List<PlayGamesScore> scores = Entries(leaderboardId);
-            PlayGamesScore player = scores.Find(score => score.userID == LocalPlayer);
-            int first = player == null ? 0 : Math.Max(0, scores.IndexOf(player) - rowCount / 2);
-            callback(new LeaderboardScoreData { Scores = scores.Skip(first).Take(rowCount).ToArray(), PlayerScore = player });
+            LeaderboardScoreData data = new LeaderboardScoreData();
+            if (leaderboards.TryGetValue(leaderboardId, out long best))
+            {
+                data.PlayerScore = new PlayGamesScore(best);
+            }
+            callback(data);
         }
 
         // A leaderboard keeps only a score higher than the one it has.
@@ -71,26 +68,10 @@ namespace GooglePlayGames
         public void ShowLeaderboardUI()
         {
             Console.WriteLine("Leaderboards:");
-            foreach (string board in leaderboards.Keys)
+            foreach (KeyValuePair<string, long> leaderboard in leaderboards)
             {
-                List<PlayGamesScore> scores = Entries(board);
-                for (int i = 0; i < scores.Count; i++)
-                {
-                    Console.WriteLine(board + ": " + (i + 1) + ". " + scores[i].userID + " " + scores[i].value);
-                }
+                Console.WriteLine(leaderboard.Key + ": 1. local player " + leaderboard.Value);
             }
-        }
-
-        const string LocalPlayer = "local player";
-
-        static List<PlayGamesScore> Entries(string board)
-        {
-            List<PlayGamesScore> scores = otherPlayers.Select(other => new PlayGamesScore(other.Key, other.Value)).ToList();
-            if (leaderboards.TryGetValue(board, out long best))
-            {
-                scores.Add(new PlayGamesScore(LocalPlayer, best));
-            }
-            return scores.OrderByDescending(score => score.value).ToList();
         }
 
         static void Log(string message)
@@ -104,13 +85,10 @@ namespace GooglePlayGames
 
     public class PlayGamesScore : IScore
     {
-        public PlayGamesScore(string userID, long value)
+        public PlayGamesScore(long value)
         {
-            this.userID = userID;
             this.value = value;
         }
-
-        public string userID { get; }
 
         public long value { get; }
     }

@@ -23,7 +23,6 @@ public class MenuTests : Play
         PlayerPrefs.SetInt("FX", 1);
         PlayerPrefs.SetInt("Best", 3);
         PlayGamesPlatform.leaderboards[GPGSIds.leaderboard_top_players] = 1234;
-        PlayGamesPlatform.otherPlayers["rival"] = 5000;
 
         Program.Load("LaunchGame");
 
@@ -42,7 +41,6 @@ public class MenuTests : Play
         PlayerPrefs.SetInt("BackColor", 9);
         PlayerPrefs.SetInt("Best", 4);
         PlayGamesPlatform.leaderboards[GPGSIds.leaderboard_top_players] = 2;
-        PlayGamesPlatform.otherPlayers["rival"] = 9;
 
         Program.Load("LaunchGame");
 

@@ -20,7 +20,6 @@ public abstract class Play
     {
         PlayerPrefs.DeleteAll();
         PlayGamesPlatform.leaderboards.Clear();
-        PlayGamesPlatform.otherPlayers.Clear();
         Engine.quit = false;
         Console.SetOut(output);
     }
