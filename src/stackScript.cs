@@ -171,9 +171,9 @@ public class stackScript : MonoBehaviour
             boxObjects[i].transform.position = post;
         }
 
-        Vector3 trasPost = boxObjects[0].transform.position;
-        trasPost.x = minPost.x;
-        boxObjects[0].transform.position = trasPost;
+        Vector3 startPost = boxObjects[0].transform.position;
+        startPost.x = minPost.x;
+        boxObjects[0].transform.position = startPost;
 
         // The moving box stays hidden until the first tap releases the start panel.
         boxObjects[0].SetActive(false);
@@ -543,13 +543,13 @@ public class stackScript : MonoBehaviour
                         effectObject.transform.position = effectPost;
 
                         Vector3 effectScale = effectObject.transform.localScale;
-                        Vector3 boringScaleEff = effectObject.GetComponent<Renderer>().bounds.size;
-                        Vector3 boringScaleBox = boxObjects[0].GetComponent<Renderer>().bounds.size;
+                        Vector3 effectSize = effectObject.GetComponent<Renderer>().bounds.size;
+                        Vector3 boxSize = boxObjects[0].GetComponent<Renderer>().bounds.size;
                         effectDelay = effectBorder;
                         // The effect is sized to the box plus effectBorder; its z scale follows
                         // the box's y size.
-                        effectScale.x *= (effectDelay + boringScaleBox.x) / boringScaleEff.x;
-                        effectScale.z *= (effectDelay + boringScaleBox.y) / boringScaleEff.y;
+                        effectScale.x *= (effectDelay + boxSize.x) / effectSize.x;
+                        effectScale.z *= (effectDelay + boxSize.y) / effectSize.y;
                         effectObject.transform.localScale = effectScale;
 
                         playerState = PLAYER_EFFECT;
