@@ -187,7 +187,7 @@ public class stackScript : MonoBehaviour
             GetComponent<AudioSource>().mute = true;
         }
 
-        DoPublicLoadScores();
+        ShowBest();
     }
 
     /// <summary>
@@ -348,18 +348,18 @@ public class stackScript : MonoBehaviour
 
                     // The new moving box is a copy of the last landed box, so it inherits its
                     // trimmed size.
-                    GameObject brickObject = (GameObject)Instantiate(boxObjects[1], newPost, Quaternion.identity);
-                    brickObject.GetComponent<Renderer>().material = GetStackMat();
-                    boxObjects[0] = brickObject;
+                    GameObject boxObject = (GameObject)Instantiate(boxObjects[1], newPost, Quaternion.identity);
+                    boxObject.GetComponent<Renderer>().material = GetStackMat();
+                    boxObjects[0] = boxObject;
 
-                    maxPost = brickObject.transform.position;
-                    minPost = brickObject.transform.position;
+                    maxPost = boxObject.transform.position;
+                    minPost = boxObject.transform.position;
                     // Range shrinks with the box, but below half the original width it is fixed at
                     // one original width so tiny boxes still travel.
-                    if (brickObject.GetComponent<Renderer>().bounds.size.x >= 0.5f * boxPrefab.GetComponent<Renderer>().bounds.size.x)
+                    if (boxObject.GetComponent<Renderer>().bounds.size.x >= 0.5f * boxPrefab.GetComponent<Renderer>().bounds.size.x)
                     {
-                        maxPost.x += MOVING_RANGE * brickObject.GetComponent<Renderer>().bounds.size.x;
-                        minPost.x -= MOVING_RANGE * brickObject.GetComponent<Renderer>().bounds.size.x;
+                        maxPost.x += MOVING_RANGE * boxObject.GetComponent<Renderer>().bounds.size.x;
+                        minPost.x -= MOVING_RANGE * boxObject.GetComponent<Renderer>().bounds.size.x;
                     }
                     else
                     {
@@ -367,10 +367,10 @@ public class stackScript : MonoBehaviour
                         minPost.x -= boxPrefab.GetComponent<Renderer>().bounds.size.x;
                     }
 
-                    if (brickObject.GetComponent<Renderer>().bounds.size.y >= 0.5f * boxPrefab.GetComponent<Renderer>().bounds.size.y)
+                    if (boxObject.GetComponent<Renderer>().bounds.size.y >= 0.5f * boxPrefab.GetComponent<Renderer>().bounds.size.y)
                     {
-                        maxPost.y += MOVING_RANGE * brickObject.GetComponent<Renderer>().bounds.size.y;
-                        minPost.y -= MOVING_RANGE *  brickObject.GetComponent<Renderer>().bounds.size.y;
+                        maxPost.y += MOVING_RANGE * boxObject.GetComponent<Renderer>().bounds.size.y;
+                        minPost.y -= MOVING_RANGE *  boxObject.GetComponent<Renderer>().bounds.size.y;
                     }
                     else
                     {
@@ -378,20 +378,20 @@ public class stackScript : MonoBehaviour
                         minPost.y -= boxPrefab.GetComponent<Renderer>().bounds.size.y;
                     }
 
-                    newPost = brickObject.transform.position;
+                    newPost = boxObject.transform.position;
                     // Axes alternate: after an X drop (5) the next box slides on Y from the top,
                     // after a Y drop (6) on X from the left.
                     if (moveState == 5)
                     {
                         newPost.y = maxPost.y;
                         moveDirect = -1;
-                        moveSpeed = speed * brickObject.GetComponent<Renderer>().bounds.size.y / boxPrefab.GetComponent<Renderer>().bounds.size.y;
+                        moveSpeed = speed * boxObject.GetComponent<Renderer>().bounds.size.y / boxPrefab.GetComponent<Renderer>().bounds.size.y;
                     }
                     else if (moveState == 6)
                     {
                         newPost.x = minPost.x;
                         moveDirect = 1;
-                        moveSpeed = speed * brickObject.GetComponent<Renderer>().bounds.size.x / boxPrefab.GetComponent<Renderer>().bounds.size.x;
+                        moveSpeed = speed * boxObject.GetComponent<Renderer>().bounds.size.x / boxPrefab.GetComponent<Renderer>().bounds.size.x;
                     }
 
                     // Narrow boxes slow down proportionally, but never below half the base speed.
@@ -400,7 +400,7 @@ public class stackScript : MonoBehaviour
                         moveSpeed = 0.5f * speed;
                     }
 
-                    brickObject.transform.position = newPost;
+                    boxObject.transform.position = newPost;
                     playerPoint++;
                     pointText.text = playerPoint.ToString();
 					if (moveState == 5)
@@ -668,7 +668,7 @@ public class stackScript : MonoBehaviour
         pnlReset.SetActive(true);
     }
 
-    void DoPublicLoadScores()
+    void ShowBest()
     {
         bestText.text = "Best " + PlayerPrefs.GetInt("Best", 0);
     }
