@@ -409,7 +409,7 @@ public class stackScript : MonoBehaviour
                     }
                     else if (moveState == 6)
                     {
-                        moveState = 1;
+                        moveState = PLAYER_MOVING;
                     }
                 }
             }
@@ -429,8 +429,7 @@ public class stackScript : MonoBehaviour
 
                     overObject.transform.localScale = scale;
 
-                    Vector3 overObjectPost = boxObjects[0].transform.position;
-                    overObject.transform.position = overObjectPost;
+                    overObject.transform.position = boxObjects[0].transform.position;
 
                     Destroy(boxObjects[0]);
 
@@ -599,7 +598,7 @@ public class stackScript : MonoBehaviour
         if (phase == "began" && gameState == GAME_START)
         {
 			GetComponent<AudioSource>().PlayOneShot(landSound);
-            if (moveState == 1)
+            if (moveState == PLAYER_MOVING)
             {
                 moveState = 2;
             }
